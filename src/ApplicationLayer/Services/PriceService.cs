@@ -156,7 +156,7 @@ namespace ApplicationLayer
                 try
                 {
                     var lableServ = new LablePriceService();
-                    await lableServ.SetStatus(LablePrice.Id);
+                    await lableServ.SetStatus(LablePrice.Id, 1);
                 }
                 catch (Exception)
                 {
