@@ -354,7 +354,7 @@ namespace ApplicationLayer
                 var lable = db.LablePrices.FirstOrDefault(m => m.Id == lableId);
                 if (lable != null)
                 {
-                    var countPriceGold = db.PriceGolds.Count(c => c.LableId == lable.Id && c.DateTimeCreate == dateTime);
+                    var countPriceGold = db.PriceGolds.Count(c => c.LableId == lable.Id && c.DateTimeCreate.Date == dateTime);
 
                     switch (countPriceGold)
                     {
@@ -371,7 +371,7 @@ namespace ApplicationLayer
                             break;
 
                         case 1:
-                            var row = db.PriceGolds.FirstOrDefault(m => m.LableId == lable.Id && m.DateTimeCreate == dateTime);
+                            var row = db.PriceGolds.FirstOrDefault(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime);
                             if (row != null)
                             {
                                 ChannelReport = new ReportChannelPriceViewModel
@@ -410,8 +410,8 @@ namespace ApplicationLayer
 
                             var LastPrice =
                                 db.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime)
-                                    .OrderByDescending(m => m.DateTimeCreate)
-                                    .Last()
+                                    .OrderBy(m => m.DateTimeCreate)
+                                    .First()
                                     .PriceNum;
 
                             var maxPrice =

@@ -1,6 +1,7 @@
 using DomainLayer;
 using InfrastructureLayer.Models.Responce;
 using System;
+using System.Linq;
 
 namespace ApplicationLayer.City
 {
@@ -11,7 +12,7 @@ namespace ApplicationLayer.City
             var response = new ResponceEntityModel<string>();
             try
             {
-                response.Entity = "یزد";
+                response.Entity = Base.CreateNewDX().Cities.FirstOrDefault(m => m.Id == cityId).FaName;
                 response.IsSuccess = true;
                 return response;
             }
