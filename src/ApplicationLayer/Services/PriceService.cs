@@ -564,7 +564,7 @@ namespace ApplicationLayer
                         Price = price
                     });
 
-                    var client = new RestClient("https://partner-one.example/");
+                    var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["AlvoraApi"] ?? "https://partner-one.example/");
                     var request = new RestRequest("api/AlvoraPrice", Method.Post);
                     request.RequestFormat = DataFormat.Json;
                     request.AddBody(apiAlvoRaPriceModels);
@@ -646,7 +646,7 @@ namespace ApplicationLayer
                         BuyPrice = buy
                     });
 
-                    var client = new RestClient("https://partner-two.example:200/");
+                    var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["PelraVanApi"] ?? "https://partner-two.example:200/");
                     var request = new RestRequest("api/v2/AntiGoldPrice/RequestList", Method.Post);
                     request.RequestFormat = DataFormat.Json;
                     request.AddBody(apiAlvoRaPriceModels);
@@ -792,7 +792,7 @@ namespace ApplicationLayer
                         {
                             entities = tellebexApiEntities
                         };
-                        var client = new RestClient("https://display-board.example");
+                        var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["TellebexApi"] ?? "https://display-board.example");
                         var request = new RestRequest("/webservice/price_update.php", Method.Post);
 
                         request.AddHeader("Api-Key", "YOUR_API_KEY");
@@ -927,7 +927,7 @@ namespace ApplicationLayer
                         unitLable = "geram",
                         perDateTime = $"{perDateTime} {time}"
                     };
-                    var client = new RestClient("https://partner-three.example/");
+                    var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["GoldTradingApi"] ?? "https://partner-three.example/");
                     var request = new RestRequest("api/Post/SendPostByGlassKeyboard", Method.Post);
                     request.RequestFormat = DataFormat.Json;
                     request.AddBody(req_GoldTrading_Api);
