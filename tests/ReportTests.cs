@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using ApplicationLayer;
+using ApplicationLayer.SroreService;
 using DomainLayer;
 using InfrastructureLayer.Enums;
 using Xunit;
@@ -42,6 +45,53 @@ namespace Tests
 
             Assert.Equal(new[] { "100", "100", "100", "100" }, ChannelReport(Day));
             Assert.Equal(new[] { "0", "0", "0", "0" }, ChannelReport(Day.AddDays(1)));
+        }
+    
+        [Fact]
+        public void SetReportLablePrice_RefreshesTheRowFromTheLastPrices()
+        {
+            var reports = new ReportLablePriceService();
+            AddPrice(Usd, 100, Day.AddHours(9));
+            reports.SetReportLablePrice(Usd, null);
+            AddPrice(Usd, 130, Day.AddHours(10));
+            AddPrice(Usd, 120, Day.AddHours(11));
+
+            Assert.Equal("ReportLablePrice Table Updated.", reports.SetReportLablePrice(Usd, null).Message);
+
+            var row = Base.CreateNewDX().ReportLablePrices.Single();
+            Assert.Equal(new[] { 120.0, 130, 130, 100 }, new[] { row.NewPrice, row.PrePrice, row.MaxPrice, row.MinPrice });
+            Assert.Equal(new[] { "down", "-10" }, new[] { row.DirectionPrice, row.Diff });
+        }
+
+        [Fact]
+        public void GetReportLablePrice_ReadsOneLableOrAllOfASource()
+        {
+            var reports = new ReportLablePriceService();
+            reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, LableEnName = "USD", NewPrice = 100 });
+            reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, PriceSourceId = 2, NewPrice = 200 });
+
+            Assert.Equal(100, reports.GetReportLablePriceByLableId(Usd, null).Entity.NewPrice);
+            Assert.Equal(200, reports.GetReportLablePrice(Usd, 2).Entity.NewPrice);
+            Assert.Equal(new[] { 100.0 }, reports.GetReportLablePrice(null).Entity.Select(m => m.NewPrice));
+            Assert.False(reports.GetReportLablePrice((int)CurrentLableId.EUR, null).IsSuccess);
+        }
+
+        [Fact]
+        public void GetReportLablePriceByListLableIds_ReadsEachStoreLableAtTheStoresSource()
+        {
+            var reports = new ReportLablePriceService();
+            var eur = (int)CurrentLableId.EUR;
+            reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, PriceSourceId = 1, NewPrice = 100 });
+            reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, PriceSourceId = 2, NewPrice = 200 });
+            reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = eur, PriceSourceId = 1, NewPrice = 300 });
+            var stores = new StoreService();
+            stores.InsertOrUpdate(new Store { FaName = "طلافروشی", CityId = 1 });
+            var storeUsd = stores.GetHobabLablePriceStore(1, Usd);
+            storeUsd.PriceSourceId = 2;
+            stores.UpdateLablePriceChange(storeUsd);
+
+            Assert.Equal(new[] { 300.0, 200 }, reports.GetReportLablePriceByListLableIds(1, new List<int> { eur, Usd }).Entity.Select(m => m.NewPrice));
+            Assert.Equal(new[] { 100.0, 300 }, reports.GetReportLablePriceByListLableIds(1).Entity.Select(m => m.NewPrice));
         }
     }
 }
