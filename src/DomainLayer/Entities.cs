@@ -8,7 +8,11 @@ namespace DomainLayer
     public class AlarmPost
     {
         private EntityRef<ChannelPost> _ChannelPost;
-        private EntitySet<AlarmPostDay> _AlarmPostDays = new EntitySet<AlarmPostDay>();
+        private EntitySet<AlarmPostDay> _AlarmPostDays;
+        public AlarmPost()
+        {
+            _AlarmPostDays = new EntitySet<AlarmPostDay>(m => m.AlarmPost = this, null);
+        }
         [Column(IsPrimaryKey = true, IsDbGenerated = true)] public int Id { get; set; }
         [Column] public int ChannelPostId { get; set; }
         [Column] public bool IsActive { get; set; }
@@ -27,10 +31,13 @@ namespace DomainLayer
     [Table]
     public class AlarmPostDay
     {
+        private EntityRef<AlarmPost> _AlarmPost;
         private EntityRef<DayOfWeek> _DayOfWeek;
         [Column(IsPrimaryKey = true, IsDbGenerated = true)] public int Id { get; set; }
         [Column] public int AlarmPostId { get; set; }
         [Column] public int DayOfWeekId { get; set; }
+        [Association(Storage = "_AlarmPost", ThisKey = "AlarmPostId", OtherKey = "Id", IsForeignKey = true)]
+        public AlarmPost AlarmPost { get { return _AlarmPost.Entity; } set { _AlarmPost.Entity = value; } }
         [Association(Storage = "_DayOfWeek", ThisKey = "DayOfWeekId", OtherKey = "Id", IsForeignKey = true)]
         public DayOfWeek DayOfWeek { get { return _DayOfWeek.Entity; } set { _DayOfWeek.Entity = value; } }
     }
