@@ -29,10 +29,12 @@ namespace Tests
         [Fact]
         public void GetAll_And_GetByListId_ReadLablesInOrder()
         {
-            lables.Edite(new LablePrice { Id = Usd, FaName = "دلار", OrderIndex = 0 });
+            var dx = Base.CreateNewDX();
+            dx.LablePrices.Single(m => m.Id == Usd).OrderIndex = 0;
+            dx.SubmitChanges();
             var eur = (int)CurrentLableId.EUR;
 
-            Assert.Equal(39, lables.GetAll().Entity.Count);
+            Assert.Equal(new[] { Usd, 1 }, lables.GetAll().Entity.Take(2).Select(m => m.Id));
             Assert.Equal(new[] { eur, Usd, 1 }, lables.GetByListId(new List<int> { eur, Usd, 999, 1 }).Entity.Select(m => m.Id));
             Assert.False(lables.GetById(999).IsSuccess);
         }
