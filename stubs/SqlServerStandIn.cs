@@ -54,7 +54,14 @@ namespace Stubs
         private SqlServerConnection connection;
         private SqlServerTransaction transaction;
 
-        public override string CommandText { get; set; }
+        private string commandText;
+
+        public override string CommandText
+        {
+            get => commandText;
+            set { commandText = value; inner.CommandText = ToSqlite(value); }
+        }
+
         public override int CommandTimeout { get => inner.CommandTimeout; set => inner.CommandTimeout = value; }
         public override CommandType CommandType { get => inner.CommandType; set => inner.CommandType = value; }
         public override bool DesignTimeVisible { get; set; }
@@ -77,23 +84,9 @@ namespace Stubs
         public override void Prepare() => inner.Prepare();
         protected override DbParameter CreateDbParameter() => inner.CreateParameter();
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
-        {
-            inner.CommandText = ToSqlite(CommandText);
-            return inner.ExecuteReader(behavior);
-        }
-
-        public override int ExecuteNonQuery()
-        {
-            inner.CommandText = ToSqlite(CommandText);
-            return inner.ExecuteNonQuery();
-        }
-
-        public override object ExecuteScalar()
-        {
-            inner.CommandText = ToSqlite(CommandText);
-            return inner.ExecuteScalar();
-        }
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => inner.ExecuteReader(behavior);
+        public override int ExecuteNonQuery() => inner.ExecuteNonQuery();
+        public override object ExecuteScalar() => inner.ExecuteScalar();
 
         public static string ToSqlite(string sql)
         {
