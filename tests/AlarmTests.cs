@@ -13,10 +13,12 @@ namespace Tests
 
         private ChannelPost AddPost(int type = 1, params int[] lableIds)
         {
-            alarms.InsertPost(new ChannelPost { ChannelId = 1, Name = "قیمت", Type = type, IsActive = true });
-            var post = alarms.GetChannelPostsByChannelId(1).Entity.Last();
-            alarms.EditePost(NewPostLables(post.Id, lableIds));
-            return post;
+            var post = NewPostLables(0, lableIds);
+            post.ChannelId = 1;
+            post.Type = type;
+            post.IsActive = true;
+            alarms.InsertPost(post);
+            return alarms.GetChannelPostsByChannelId(1).Entity.Last();
         }
 
         private static ChannelPost NewPostLables(int postId, params int[] lableIds)
@@ -44,6 +46,7 @@ namespace Tests
         public void ChannelPosts_AddEditToggleAndFind()
         {
             var post = AddPost(2, 5, 6);
+            Assert.Equal(new[] { 6, 5 }, alarms.GetListChannelPostLablePriceByChannelPostId(post.Id).Select(m => m.LablePriceId));
 
             Assert.Equal("Post Edited", alarms.EditePost(NewPostLables(post.Id, 7, 8, 9)).Message);
             Assert.True(alarms.ToggleActiveChannelPost(post.Id).IsSuccess);

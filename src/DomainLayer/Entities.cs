@@ -83,7 +83,11 @@ namespace DomainLayer
     public class ChannelPost
     {
         private EntitySet<AlarmPost> _AlarmPosts = new EntitySet<AlarmPost>();
-        private EntitySet<ChannelPostLablePrice> _ChannelPostLablePrices = new EntitySet<ChannelPostLablePrice>();
+        private EntitySet<ChannelPostLablePrice> _ChannelPostLablePrices;
+        public ChannelPost()
+        {
+            _ChannelPostLablePrices = new EntitySet<ChannelPostLablePrice>(m => m.ChannelPost = this, null);
+        }
         [Column(IsPrimaryKey = true, IsDbGenerated = true)] public int Id { get; set; }
         [Column] public int ChannelId { get; set; }
         [Column] public string Name { get; set; }
@@ -104,6 +108,7 @@ namespace DomainLayer
     [Table]
     public class ChannelPostLablePrice
     {
+        private EntityRef<ChannelPost> _ChannelPost;
         [Column(IsPrimaryKey = true, IsDbGenerated = true)] public int Id { get; set; }
         [Column] public int ChannelPostId { get; set; }
         [Column] public int LablePriceId { get; set; }
@@ -111,6 +116,8 @@ namespace DomainLayer
         [Column] public bool BothPrice { get; set; }
         [Column] public bool BuyPrice { get; set; }
         [Column] public bool SalePrice { get; set; }
+        [Association(Storage = "_ChannelPost", ThisKey = "ChannelPostId", OtherKey = "Id", IsForeignKey = true)]
+        public ChannelPost ChannelPost { get { return _ChannelPost.Entity; } set { _ChannelPost.Entity = value; } }
     }
 
     [Table]
