@@ -48,6 +48,7 @@ namespace Tests
             await prices.InsertAsync(ounce, "2650.10", "test", null);
 
             Assert.Equal("قیمت به صورتی عددی وارد کنید" + "abc", (await prices.InsertAsync(Usd, "abc", "test", null)).Message);
+            Assert.Equal("قیمت به صورتی عددی وارد کنید" + "NaN", (await prices.InsertAsync(Usd, "NaN", "test", null)).Message);
             Assert.Equal("قیمت تکراری میباشد.", (await prices.InsertAsync(Usd, "42000", "test", null)).Message);
             Assert.Equal("اختلاف قیمت زیاد میباشد.", (await prices.InsertAsync(Usd, "43000", "test", null)).Message);
             Assert.Equal("قیمت باید بیش از 0.20 واحد تغییر داشته باشد.", (await prices.InsertAsync(ounce, "2650.25", "test", null)).Message);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -9,7 +8,7 @@ namespace InfrastructureLayer.HelperClass
     {
         public static bool IsFloatOrIntOrDouble(string text)
         {
-            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out _);
+            return text != null && Regex.IsMatch(text, @"^\s*[-+]?[0-9]+(\.[0-9]+)?\s*$");
         }
 
         public static bool IsInt(string text)
