@@ -62,8 +62,12 @@ namespace Tests
         {
             await prices.InsertAsync(Usd, "100", "test", null);
             await prices.InsertAsync(Usd, "110", "test", null);
+            await prices.InsertAsync((int)CurrentLableId.IR_GOLD_OUNCE, "2650.10", "test", null);
+            await prices.InsertAsync((int)CurrentLableId.IR_GOLD_OUNCE, "2650.40", "test", null);
 
-            var usd = prices.GetPricesForApi().Entity.Single(m => m.slug == "USD");
+            var board = prices.GetPricesForApi().Entity;
+            var usd = board.Single(m => m.slug == "USD");
+            Assert.Equal("0.3", board.Single(m => m.slug == "IR_GOLD_OUNCE").diff);
 
             Assert.Equal(new[] { "110", "100", "up", "10", "10", "110", "100" }, new[] { usd.price, usd.pre_price, usd.direction, usd.diff, usd.diff_percent, usd.max, usd.min });
         }

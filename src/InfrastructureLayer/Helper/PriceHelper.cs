@@ -1,10 +1,12 @@
+using System;
+
 namespace InfrastructureLayer.Helper
 {
     public static class CalcPrice
     {
         public static double DiffPrice(double newPrice, double previousPrice)
         {
-            return newPrice - previousPrice;
+            return Math.Round(newPrice - previousPrice, 2);
         }
 
         public static double PercentPrice(double newPrice, double previousPrice)
