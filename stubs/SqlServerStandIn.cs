@@ -92,6 +92,7 @@ namespace Stubs
         {
             sql = Regex.Replace(sql, @"SELECT CONVERT\(\w+,\s*SCOPE_IDENTITY\(\)\)", "; SELECT last_insert_rowid()");
             sql = Regex.Replace(sql, @"\w*INT IDENTITY\(1,\s*1\) NOT NULL PRIMARY KEY", "INTEGER PRIMARY KEY AUTOINCREMENT");
+            sql = Regex.Replace(sql, @"\] NVARCHAR\(\w+\)", "$0 COLLATE NOCASE");
             sql = Regex.Replace(sql, @"\(MAX\)", "");
             sql = Regex.Replace(sql, @"\bN'", "'");
             int start;

@@ -27,7 +27,7 @@ namespace Tests
             AddPanelUser("reza", false);
             ali.FName = "علی";
 
-            Assert.Equal("کاربری با این نام کاربری قبلا ثبت نام نموده است.", panelUsers.Insert(new UserPanel { UserName = "ali" }).Message);
+            Assert.Equal("کاربری با این نام کاربری قبلا ثبت نام نموده است.", panelUsers.Insert(new UserPanel { UserName = "Ali" }).Message);
             Assert.True(panelUsers.Edit(ali).IsSuccess);
             Assert.Equal("علی", panelUsers.GetById(ali.Id).Entity.FName);
             Assert.Equal("ali", panelUsers.GetAllUsersStore(1).Entity.Single().UserName);
@@ -119,7 +119,7 @@ namespace Tests
             Assert.Equal(ErrorMessageResource.Username_or_password_is_wrong, operators.Login("ali", "wrong").Message);
             Assert.Equal("ثبت نام شما هنوز توسط مدیریت تایید نشده است.", operators.Login("reza", "secret").Message);
             Assert.Equal("اعتبار اکانت شما به پایان رسیده است.", operators.Login("sara", "secret").Message);
-            var login = operators.Login("ali", "secret");
+            var login = operators.Login("Ali", "secret");
             Assert.True(login.IsSuccess);
             Assert.Equal(login.Message, operators.GetByUserName_User("ali").Entity.Token);
             operators.UpdateStatusLoginUser(true, "ali");
