@@ -81,7 +81,7 @@ namespace Tests
 
             Assert.True(answer.IsSuccess);
             var stored = Base.CreateNewDX().PriceGolds.OrderBy(m => m.LableId).ToList();
-            Assert.Equal(new double?[] { 100, 110, 200 }, new[] { stored[0].PriceNum, stored[0].SalePriceNum, stored[1].PriceNum });
+            Assert.Equal(new double?[] { 100, 110, 200, 200, 200 }, new[] { stored[0].PriceNum, stored[0].SalePriceNum, stored[1].PriceNum, stored[1].SalePriceNum, stored[1].BuyPriceNum });
         }
 
         [Fact]

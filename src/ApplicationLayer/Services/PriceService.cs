@@ -187,8 +187,8 @@ namespace ApplicationLayer
                 foreach (var item in dic)
                 {
                     double priceNum = item.Value;
-                    double priceBuy = 0;
-                    double priceSale = 0;
+                    double priceBuy = priceNum;
+                    double priceSale = priceNum;
 
                     LablePrice LablePrice = dx.LablePrices.FirstOrDefault(m => m.Id == item.Key);
                     if (LablePrice != null)
