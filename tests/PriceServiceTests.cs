@@ -88,10 +88,11 @@ namespace Tests
         public async Task GetPricesForApiTv_ReadsTheReportRows()
         {
             await prices.InsertAsync(Usd, "4200", "test", null);
+            await prices.InsertAsync(Usd, "4100", "test", null);
 
             var usd = (await prices.GetPricesForApiTv()).Entity.Single();
 
-            Assert.Equal(new[] { "USD", "42000", "42000", "42000" }, new[] { usd.slug, usd.price, usd.max, usd.min });
+            Assert.Equal(new[] { "USD", "41000", "42000", "41000", "down" }, new[] { usd.slug, usd.price, usd.max, usd.min, usd.direction });
         }
 
         [Fact]

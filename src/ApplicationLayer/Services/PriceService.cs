@@ -414,7 +414,7 @@ namespace ApplicationLayer
                     {
                         api_updated_at = $"{lable.DateTimeCreateNewPrice.Year}-{lable.DateTimeCreateNewPrice.Month}-{lable.DateTimeCreateNewPrice.Day} {lable.DateTimeCreateNewPrice.Hour}:{lable.DateTimeCreateNewPrice.Minute}:{lable.DateTimeCreateNewPrice.Second}",
                         slug = lable.LableEnName.Trim(),
-                        direction = "up",
+                        direction = lable.DirectionPrice,
                         diff = lable.Diff,
                         diff_percent = lable.Diff_percent,
                         max = lable.MaxPrice.ToString().Replace('/', '.') + "0",
