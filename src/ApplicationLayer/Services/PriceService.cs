@@ -825,7 +825,7 @@ namespace ApplicationLayer
                         {
                             return new ResponceModel
                             {
-                                IsSuccess = true,
+                                IsSuccess = false,
                                 Message = "خروجی از api دریافت نشد"
                             };
                         }
