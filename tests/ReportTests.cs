@@ -35,7 +35,7 @@ namespace Tests
             AddPrice(Usd, 120, Day.AddHours(11));
             AddPrice(Usd, 90, Day.AddDays(1).AddHours(9));
 
-            Assert.Equal(new[] { "120", "100", "100", "130" }, ChannelReport(Day));
+            Assert.Equal(new[] { "100", "120", "100", "130" }, ChannelReport(Day));
         }
 
         [Fact]

@@ -404,13 +404,13 @@ namespace ApplicationLayer
 
                             var firstPrice =
                                 db.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime)
-                                    .OrderByDescending(m => m.DateTimeCreate)
+                                    .OrderBy(m => m.DateTimeCreate)
                                     .First()
                                     .PriceNum;
 
                             var LastPrice =
                                 db.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime)
-                                    .OrderBy(m => m.DateTimeCreate)
+                                    .OrderByDescending(m => m.DateTimeCreate)
                                     .First()
                                     .PriceNum;
 
