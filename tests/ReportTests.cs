@@ -14,10 +14,10 @@ namespace Tests
         private const int Usd = (int)CurrentLableId.USD;
         private static readonly DateTime Day = new DateTime(2026, 1, 5);
 
-        internal static void AddPrice(int lableId, double price, DateTime at, int? priceSourceId = 1)
+        internal static void AddPrice(int lableId, double price, DateTime at, int? priceSourceId = 1, double? sale = null)
         {
             var dx = Base.CreateNewDX();
-            dx.PriceGolds.InsertOnSubmit(new PriceGold { Id = Guid.NewGuid(), LableId = lableId, Price = price.ToString(), PriceNum = price, SalePriceNum = price, BuyPriceNum = price, DateTimeCreate = at, PriceSourceId = priceSourceId });
+            dx.PriceGolds.InsertOnSubmit(new PriceGold { Id = Guid.NewGuid(), LableId = lableId, Price = price.ToString(), PriceNum = price, SalePriceNum = sale ?? price, BuyPriceNum = price, DateTimeCreate = at, PriceSourceId = priceSourceId });
             dx.SubmitChanges();
         }
 
@@ -53,8 +53,8 @@ namespace Tests
             var reports = new ReportLablePriceService();
             AddPrice(Usd, 100, Day.AddHours(9));
             reports.SetReportLablePrice(Usd, null);
-            AddPrice(Usd, 130, Day.AddHours(10));
-            AddPrice(Usd, 120, Day.AddHours(11));
+            AddPrice(Usd, 130, Day.AddHours(10), 1, 135);
+            AddPrice(Usd, 120, Day.AddHours(11), 1, 125);
 
             Assert.Equal("ReportLablePrice Table Updated.", reports.SetReportLablePrice(Usd, null).Message);
 

@@ -147,9 +147,9 @@ namespace ApplicationLayer
                             salePriceMin = db.PriceGolds.Where(m => m.LableId == lable.Id && m.PriceSourceId == priceSourceId && m.DateTimeCreate >= newPriceDate.Date && m.DateTimeCreate < newPriceDate.Date.AddDays(1)).Min(mbox => mbox.PriceNum) ?? 0;
                             salePriceNew = lastGoldPrice[0].PriceNum ?? 0;
                             buyPriceNew = lastGoldPrice[0].BuyPriceNum ?? 0;
-                            salePriceOld = lastGoldPrice[1].SalePriceNum ?? 0;
+                            salePriceOld = lastGoldPrice[1].PriceNum ?? 0;
                             salePriceData = lastGoldPrice[0].SalePriceNum ?? 0;
-                            var DirectionPrice = PriceHelper.DirectionPrice(salePriceData, salePriceOld);
+                            var DirectionPrice = PriceHelper.DirectionPrice(salePriceNew, salePriceOld);
                             splitDateTime = string.Format("{0, 0:D2}:{1, 0:D2}:{2, 0:D2}", lastGoldPrice[0].DateTimeCreate.Hour, lastGoldPrice[0].DateTimeCreate.Minute, lastGoldPrice[0].DateTimeCreate.Second);
                             Lp = new ReportLablePrice
                             {
