@@ -69,10 +69,11 @@ namespace Tests
             var reports = new ReportLablePriceService();
             reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, LableEnName = "USD", NewPrice = 100 });
             reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, PriceSourceId = 2, NewPrice = 200 });
+            reports.InsertOrUpdateReportLablePrice(new ReportLablePrice { LableId = Usd, LableEnName = "USD", NewPrice = 110 });
 
-            Assert.Equal(100, reports.GetReportLablePriceByLableId(Usd, null).Entity.NewPrice);
+            Assert.Equal(110, reports.GetReportLablePriceByLableId(Usd, null).Entity.NewPrice);
             Assert.Equal(200, reports.GetReportLablePrice(Usd, 2).Entity.NewPrice);
-            Assert.Equal(new[] { 100.0 }, reports.GetReportLablePrice(null).Entity.Select(m => m.NewPrice));
+            Assert.Equal(new[] { 110.0 }, reports.GetReportLablePrice(null).Entity.Select(m => m.NewPrice));
             Assert.False(reports.GetReportLablePrice((int)CurrentLableId.EUR, null).IsSuccess);
         }
 

@@ -19,6 +19,11 @@ namespace ApplicationLayer
             {
                 var db = Base.CreateNewDX();
 
+                if (!req.PriceSourceId.HasValue)
+                {
+                    var defaultPriceSource = PriceSourceService.GetDefaultPriceSource();
+                    req.PriceSourceId = defaultPriceSource.ID;
+                }
                 var row = db.ReportLablePrices.FirstOrDefault(m => m.LableId == req.LableId && m.PriceSourceId == req.PriceSourceId);
                 if (row != null)
                 {
@@ -39,11 +44,6 @@ namespace ApplicationLayer
                     return new ResponceModel { IsSuccess = true, Message = "Record Updated." };
                 }
 
-                if (!req.PriceSourceId.HasValue)
-                {
-                    var defaultPriceSource = PriceSourceService.GetDefaultPriceSource();
-                    req.PriceSourceId = defaultPriceSource.ID;
-                }
                 row = new ReportLablePrice
                 {
                     LableEnName = req.LableEnName,
