@@ -173,7 +173,7 @@ namespace ApplicationLayer
 
                         var responceInserted = InsertOrUpdateReportLablePrice(Lp);
 
-                        responce = new ResponceModel { IsSuccess = true, Message = "ReportLablePrice Table Updated." };
+                        responce = responceInserted.IsSuccess ? new ResponceModel { IsSuccess = true, Message = "ReportLablePrice Table Updated." } : responceInserted;
                     }
                 }
                 else
