@@ -66,6 +66,7 @@ namespace Tests
             alarms.UpdateAlarmToday();
 
             Assert.Equal("پست با موفقیت حذف گردید.", alarms.DelereChannelPost(post.Id).Message);
+            Assert.False(alarms.DelereChannelPost(post.Id).IsSuccess);
 
             var dx = Base.CreateNewDX();
             Assert.Equal(0, dx.ChannelPosts.Count() + dx.ChannelPostLablePrices.Count() + dx.AlarmPosts.Count() + dx.AlarmPostDays.Count() + dx.AlarmTodays.Count());

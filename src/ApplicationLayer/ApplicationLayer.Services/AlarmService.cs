@@ -388,11 +388,11 @@ namespace ApplicationLayer
 
                     return new ResponceModel { IsSuccess = true, Message = "پست با موفقیت حذف گردید." };
                 }
-                return new ResponceModel { IsSuccess = true, Message = "پست یافت نشد." };
+                return new ResponceModel { IsSuccess = false, Message = "پست یافت نشد." };
             }
             catch (Exception)
             {
-                return new ResponceModel { IsSuccess = true, Message = "در عملیات خطایی رخ داده است." };
+                return new ResponceModel { IsSuccess = false, Message = "در عملیات خطایی رخ داده است." };
             }
             
             
