@@ -372,7 +372,8 @@ namespace ApplicationLayer
                         foreach (var item in channelPost.AlarmPosts)
                         {
                             AlarmService alarmService = new AlarmService();
-                            alarmService.DeleteAlarm(item.Id);
+                            var deletedAlarm = alarmService.DeleteAlarm(item.Id);
+                            if (!deletedAlarm.IsSuccess) return deletedAlarm;
                         }
                     }
 
