@@ -91,6 +91,7 @@ namespace Tests
         [Fact]
         public void MessagesNotEdited_AddListFirstByIdDelete()
         {
+            Assert.False(channels.Last_LastMessageIdChannelNotEdite().IsSuccess);
             channels.InsertLastMessageIdChannelNotEdite(new LastMessageIdChannelNotEdited { ChannelId = 1, MessageId = 10 });
             channels.InsertLastMessageIdChannelNotEdite(new LastMessageIdChannelNotEdited { ChannelId = 1, MessageId = 11 });
 

@@ -469,7 +469,7 @@ namespace ApplicationLayer
             catch (Exception ex)
             {
                 var result = new ResponceEntityModel<List<LastMessageIdChannelNotEdited>>();
-                result.IsSuccess = true;
+                result.IsSuccess = false;
                 result.Message = ex.Message;
                 return result;
             }
@@ -487,7 +487,7 @@ namespace ApplicationLayer
             catch (Exception ex)
             {
                 var result = new ResponceEntityModel<LastMessageIdChannelNotEdited>();
-                result.IsSuccess = true;
+                result.IsSuccess = false;
                 result.Message = ex.Message;
                 return result;
             }
@@ -506,7 +506,7 @@ namespace ApplicationLayer
             catch (Exception ex)
             {
                 var result = new ResponceEntityModel<LastMessageIdChannelNotEdited>();
-                result.IsSuccess = true;
+                result.IsSuccess = false;
                 result.Message = ex.Message;
                 return result;
             }
@@ -527,7 +527,7 @@ namespace ApplicationLayer
             catch (Exception ex)
             {
                 var result = new ResponceModel();
-                result.IsSuccess = true;
+                result.IsSuccess = false;
                 result.Message = ex.Message;
                 return result;
             }
