@@ -78,6 +78,7 @@ namespace Tests
 
             Assert.Equal("یزد", new CityService().GetCityById(1).Entity);
             Assert.Equal("تهران", new CityService().GetCityById(2).Entity);
+            Assert.False(new CityService().GetCityById(3).IsSuccess);
         }
 
         [Fact]

@@ -18,7 +18,8 @@ namespace ApplicationLayer.City
             }
             catch (Exception)
             {
-                return null;
+                response.Message = InfrastructureLayer.Resource.MessageResource.Catch;
+                return response;
             }
         }
 
