@@ -24,11 +24,13 @@ namespace Tests
         public void PanelUsers_AddEditDeleteAndFind()
         {
             var ali = AddPanelUser("ali", storeId: 1);
-            AddPanelUser("reza", false);
+            var reza = AddPanelUser("reza", false);
             ali.FName = "علی";
+            reza.UserName = "ali";
 
             Assert.Equal("کاربری با این نام کاربری قبلا ثبت نام نموده است.", panelUsers.Insert(new UserPanel { UserName = "Ali" }).Message);
             Assert.True(panelUsers.Edit(ali).IsSuccess);
+            Assert.False(panelUsers.Edit(reza).IsSuccess);
             Assert.Equal("علی", panelUsers.GetById(ali.Id).Entity.FName);
             Assert.Equal("ali", panelUsers.GetAllUsersStore(1).Entity.Single().UserName);
             Assert.True(panelUsers.GetByUserName("ali").IsSuccess);

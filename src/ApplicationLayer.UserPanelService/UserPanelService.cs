@@ -52,6 +52,14 @@ namespace ApplicationLayer.UserPanelSrvice
                 var rec = _context.UserPanels.FirstOrDefault(m => m.Id == model.Id);
                 if (rec != null)
                 {
+                    if (_context.UserPanels.FirstOrDefault(m => m.UserName == model.UserName && m.Id != model.Id) != null)
+                    {
+                        return new ResponceModel()
+                        {
+                            IsSuccess = false,
+                            Message = "کاربری با این نام کاربری قبلا ثبت نام نموده است."
+                        };
+                    }
                     rec.FName = model.FName;
                     rec.LName = model.LName;
                     rec.UserName = model.UserName;
