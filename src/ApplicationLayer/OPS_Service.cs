@@ -71,6 +71,13 @@ namespace ApplicationLayer
                 User_OP _op = context.User_OPs.FirstOrDefault<User_OP>(m => (m.Id == model.Id));
                 if (_op != null)
                 {
+                    model.UserName = model.UserName.ToLower();
+                    if (context.User_OPs.FirstOrDefault<User_OP>(m => ((m.UserName == model.UserName) && (m.Id != model.Id))) != null)
+                    {
+                        model2.IsSuccess = false;
+                        model2.Message = ErrorMessageResource.UserNameIsDuplicated;
+                        return model2;
+                    }
                     _op.UserName = model.UserName;
                     _op.Password = model.Password;
                     _op.FName = model.FName;
