@@ -231,12 +231,11 @@ namespace ApplicationLayer
         List<PostFilter> postFilters = Base.CreateNewDX().PostFilters.Where(m=>(m.UserNameChannel == userName || String.IsNullOrEmpty(userName)) && (m.IsActive == IsActive || IsActive == null)).ToList();
         List<PostFilterViewModel> postFilterViewModels = new List<PostFilterViewModel>();
 
-        List<IndexLine_LableId> indexLine_LableIds = new List<IndexLine_LableId>();
-        List<string> filterTexts = new List<string>();
-        List<string> removeTexts = new List<string>();
-
         foreach (var postFilter in postFilters)
         {
+          List<IndexLine_LableId> indexLine_LableIds = new List<IndexLine_LableId>();
+          List<string> filterTexts = new List<string>();
+          List<string> removeTexts = new List<string>();
           if (!string.IsNullOrEmpty(postFilter.IndexLines_LableId))
             indexLine_LableIds = JsonConvert.DeserializeObject<List<IndexLine_LableId>>(postFilter.IndexLines_LableId);
           if (!string.IsNullOrEmpty(postFilter.FilterTexts))
