@@ -29,7 +29,6 @@ namespace ApplicationLayer
         }
         public Channel GetByChatId(string chatId)
         {
-            var res = new ResponceEntityModel<Channel>();
             try
             {
                 var result = Base.CreateNewDX().Channels.FirstOrDefault(m => m.ChatId == chatId);
@@ -43,7 +42,6 @@ namespace ApplicationLayer
         }
         public Channel GetById(int channelId)
         {
-            var res = new ResponceEntityModel<Channel>();
             try
             {
                 var result = Base.CreateNewDX().Channels.FirstOrDefault(m => m.Id == channelId);
@@ -265,8 +263,7 @@ namespace ApplicationLayer
             try
             {
                 bool per = false;
-                var res = new ChannelService();
-                var chn = res.GetById(channelId);
+                var chn = GetById(channelId);
                 if (chn != null)
                 {
                     if (chn.Status == "Administrator" && chn.CanPostMessages == true)
@@ -278,7 +275,6 @@ namespace ApplicationLayer
                             if (DateTime.Now.Date > expi.Date)
                             {
                                 per = false;
-                                var x = string.Format("Expire Date:{0}", chn.ChatId);
                             }
                             else
                             {
@@ -291,15 +287,10 @@ namespace ApplicationLayer
                         }
                        
                     }
-                    else
-                    {
-                        var x = string.Format("bot not admin to channel:{0}", chn.ChatId);
-                    }
                 }
                 else
                 {
                     per = false;
-                    var x = string.Format("channel not found {0}", channelId);
                 }
                 return per;
             }

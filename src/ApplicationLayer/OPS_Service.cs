@@ -41,7 +41,6 @@ namespace ApplicationLayer
             {
                 DbDataContext context = Base.CreateNewDX();
                 model.UserName = model.UserName.ToLower();
-                context.User_OPs.FirstOrDefault<User_OP>(m => (m.UserName == model.UserName));
                 if (context.User_OPs.FirstOrDefault<User_OP>(m => (m.UserName == model.UserName)) != null)
                 {
                     model2.IsSuccess = false;

@@ -521,7 +521,7 @@ namespace ApplicationLayer
 
         return isOk;
       }
-      catch (Exception e)
+      catch (Exception)
       {
         return false;
       }

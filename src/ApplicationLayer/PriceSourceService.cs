@@ -12,10 +12,9 @@ namespace ApplicationLayer
             try
             {
                 var priceSource = Base.CreateNewDX().PriceSources.FirstOrDefault(m => m.IsDefault);
-                if (priceSource == null) return null;
                 return priceSource;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
                 return null;
             }
@@ -26,10 +25,9 @@ namespace ApplicationLayer
             try
             {
                 var priceSource = Base.CreateNewDX().PriceSources.FirstOrDefault(m => m.ID == id);
-                if (priceSource == null) return null;
                 return priceSource;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
                 return null;
             }
@@ -53,7 +51,7 @@ namespace ApplicationLayer
 
                 return priceSources;
             }
-            catch (System.Exception e)
+            catch (System.Exception)
             {
                 return new List<PriceSourceViewModel>();
             }

@@ -1,4 +1,3 @@
-using ApplicationLayer.SroreService;
 using DomainLayer;
 using InfrastructureLayer.Helper;
 using InfrastructureLayer.HelperClass;
@@ -254,8 +253,6 @@ namespace ApplicationLayer
             var responce = new ResponceEntityModel<List<ReportLablePrice>>();
             try
             {
-
-                StoreService storeService = new StoreService();
 
                 var db = Base.CreateNewDX();
 

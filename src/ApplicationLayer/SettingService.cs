@@ -18,7 +18,7 @@ namespace ApplicationLayer
                 }
                 return "";
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "";
             }

@@ -27,14 +27,13 @@ namespace ApplicationLayer
         }
         public StickerPhoto GetById(int stickerId)
         {
-            ResponceEntityModel<StickerPhoto> returnValue = new ResponceEntityModel<StickerPhoto>();
             try
             {
                 DbDataContext dx = Base.CreateNewDX();
                 var returnDataModel = dx.StickerPhotos.FirstOrDefault(m => m.Id == stickerId);
                 return returnDataModel;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }

@@ -23,7 +23,7 @@ namespace ApplicationLayer
                 rm.Message = MessageResource.SuccessInsert;
                 return rm;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 rm.IsSuccess = false;
                 rm.Message = MessageResource.Catch;
@@ -42,7 +42,7 @@ namespace ApplicationLayer
                 rm.Entity = storeApis;
                 return rm;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 rm.IsSuccess = false;
                 rm.Message = MessageResource.Catch;
@@ -69,7 +69,7 @@ namespace ApplicationLayer
                 rm.Message = MessageResource.NotFoundRecord;
                 return rm;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 rm.IsSuccess = false;
                 rm.Message = MessageResource.Catch;
@@ -94,7 +94,7 @@ namespace ApplicationLayer
                 rm.Message = MessageResource.NotFoundRecord;
                 return rm;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 rm.IsSuccess = false;
                 rm.Message = MessageResource.Catch;
@@ -109,7 +109,7 @@ namespace ApplicationLayer
                 var api = dx.StoreApis.FirstOrDefault(m => m.Token == token);
                 return api;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }

@@ -136,7 +136,7 @@ namespace ApplicationLayer
                     return 0;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return 0;
             }

@@ -371,8 +371,7 @@ namespace ApplicationLayer
                     {
                         foreach (var item in channelPost.AlarmPosts)
                         {
-                            AlarmService alarmService = new AlarmService();
-                            var deletedAlarm = alarmService.DeleteAlarm(item.Id);
+                            var deletedAlarm = DeleteAlarm(item.Id);
                             if (!deletedAlarm.IsSuccess) return deletedAlarm;
                         }
                     }

@@ -66,7 +66,6 @@ namespace ApplicationLayer
                 if (CheckStr.IsInt(price.Trim()) & isDefaultSourcePrice)
                 {
                     var priceInt = int.Parse(price);
-                    int priceNum2 = int.Parse(price);
                     if (LablePrice.PriceChanges != 0)
                     {
                         priceInt = priceInt + LablePrice.PriceChanges;

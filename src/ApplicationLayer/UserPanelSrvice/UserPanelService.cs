@@ -298,8 +298,6 @@ namespace ApplicationLayer.UserPanelSrvice
             var result = new ResponceEntityModel<List<PermissionPanel>>();
             try
             {
-                var _reposProductPanelType = new UserPanelService();
-
                 var listPermissions = Base.CreateNewDX().PermissionPanels.ToList();
                 result.Entity = listPermissions;
 
@@ -317,8 +315,6 @@ namespace ApplicationLayer.UserPanelSrvice
             var result = new ResponceEntityModel<List<PermissionPanel>>();
             try
             {
-                var _reposProductPanelType = new UserPanelService();
-
                 var listPermissions = Base.CreateNewDX().PermissionPanels.Where(m=>m.ParentId==fatherId).ToList();
                 result.Entity = listPermissions;
 
@@ -338,13 +334,10 @@ namespace ApplicationLayer.UserPanelSrvice
 
             try
             {
-                var _repoProductPanelType = new UserPanelService();
-
-                var respose = _repoProductPanelType.GetByUserName(userName);
+                var respose = GetByUserName(userName);
 
                 if (respose.IsSuccess)
                 {
-                    var _context = Base.CreateNewDX();
                     List<int> listPermissions = new List<int>();
                     if (respose.Entity.PermissionUserPanels != null)
                     {
@@ -383,8 +376,6 @@ namespace ApplicationLayer.UserPanelSrvice
 
             try
             {
-                var _repoProductPanelType = new UserPanelService();
-
                 var  listPermissions = Base.CreateNewDX().PermissionUserPanels.Where(m => m.UserPanelId == userPanelId).ToList();
                 List<int> listPermissionsEntity = new List<int>();
                 foreach (var item in listPermissions)
@@ -407,9 +398,7 @@ namespace ApplicationLayer.UserPanelSrvice
 
         public bool IsPermissionUserToPermossionId(string userName, int PermossionId)
         {
-            var _repoProductPanelType = new UserPanelService();
-
-            var respose = _repoProductPanelType.GetByUserName(userName);
+            var respose = GetByUserName(userName);
 
             if (respose.IsSuccess && respose.Entity.PermissionUserPanels != null && respose.Entity.PermissionUserPanels.Any(a=>a.PermissionPanelId== PermossionId))
             {
@@ -428,7 +417,6 @@ namespace ApplicationLayer.UserPanelSrvice
             var result = new ResponceModel();
             try
             {
-                var _repoProductPanelType = new UserPanelService();
                 var _context = Base.CreateNewDX();
 
                 List<PermissionUserPanel> listPermissionUserPanel = new List<PermissionUserPanel>();
@@ -481,8 +469,6 @@ namespace ApplicationLayer.UserPanelSrvice
 
             try
             {
-                var _repoProductPanelType = new UserPanelService();
-
                 var listPermissions = Base.CreateNewDX().UserPanelChannels.Where(m => m.UserPanelId == userPanelId).ToList();
                 List<int> listPermissionsEntity = new List<int>();
                 foreach (var item in listPermissions)
@@ -508,7 +494,6 @@ namespace ApplicationLayer.UserPanelSrvice
             var result = new ResponceModel();
             try
             {
-                var _repoProductPanelType = new UserPanelService();
                 var _context = Base.CreateNewDX();
 
                 List<UserPanelChannel> listPermissionUserPanel = new List<UserPanelChannel>();
