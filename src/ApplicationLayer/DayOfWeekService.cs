@@ -13,9 +13,9 @@ namespace ApplicationLayer
             try
             {
                 List<DayOfWeekViewModel> list = new List<DayOfWeekViewModel>();
-                foreach (DomainLayer.DayOfWeek week in Base.CreateNewDX().DayOfWeeks.ToList<DomainLayer.DayOfWeek>())
+                foreach (DomainLayer.DayOfWeek day in Base.CreateNewDX().DayOfWeeks.ToList())
                 {
-                    list.Add(new DayOfWeekViewModel { Id = week.Id, FaName = week.FaName, EnName = week.EnName, IsActive = false });
+                    list.Add(new DayOfWeekViewModel { Id = day.Id, FaName = day.FaName, EnName = day.EnName, IsActive = false });
                 }
                 return list;
             }

@@ -17,15 +17,15 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                LablePrice price = context.LablePrices.FirstOrDefault<LablePrice>(m => (m.Id == reqEntity.Id));
-                if (price != null)
+                LablePrice lable = context.LablePrices.FirstOrDefault(m => m.Id == reqEntity.Id);
+                if (lable != null)
                 {
-                    price.PriceChanges = reqEntity.PriceChanges;
-                    price.PriceChangesBuy = reqEntity.PriceChangesBuy;
-                    price.FaName = reqEntity.FaName;
-                    price.FaNameInView = reqEntity.FaNameInView;
-                    price.StatusLable = reqEntity.StatusLable;
-                    price.PriceFluctuation = reqEntity.PriceFluctuation;
+                    lable.PriceChanges = reqEntity.PriceChanges;
+                    lable.PriceChangesBuy = reqEntity.PriceChangesBuy;
+                    lable.FaName = reqEntity.FaName;
+                    lable.FaNameInView = reqEntity.FaNameInView;
+                    lable.StatusLable = reqEntity.StatusLable;
+                    lable.PriceFluctuation = reqEntity.PriceFluctuation;
                     context.SubmitChanges();
                     model.IsSuccess = true;
                     model.Message = ErrorMessageResource.InsertedInDb;
@@ -50,7 +50,7 @@ namespace ApplicationLayer
             ResponceEntityModel<LablePrice> model = new ResponceEntityModel<LablePrice>();
             try
             {
-                LablePrice entity = Base.CreateNewDX().LablePrices.FirstOrDefault<LablePrice>(m => (m.Id == id));
+                LablePrice entity = Base.CreateNewDX().LablePrices.FirstOrDefault(m => m.Id == id);
                 if (entity != null)
                 {
                     model.Entity = entity;
@@ -78,7 +78,7 @@ namespace ApplicationLayer
             {
                 List<LablePrice> list = (from m in Base.CreateNewDX().LablePrices
                     orderby m.OrderIndex
-                    select m).ToList<LablePrice>();
+                    select m).ToList();
                 model.IsSuccess = true;
                 model.Entity = list;
                 return model;
@@ -96,20 +96,20 @@ namespace ApplicationLayer
             ResponceEntityModel<List<LablePrice>> model = new ResponceEntityModel<List<LablePrice>>();
             try
             {
-                List<LablePrice> source = (from m in Base.CreateNewDX().LablePrices
+                List<LablePrice> lables = (from m in Base.CreateNewDX().LablePrices
                     orderby m.OrderIndex
-                    select m).ToList<LablePrice>();
-                List<LablePrice> list2 = new List<LablePrice>();
-                foreach (int num in ids)
+                    select m).ToList();
+                List<LablePrice> lablesInOrder = new List<LablePrice>();
+                foreach (int id in ids)
                 {
-                    LablePrice price = source.FirstOrDefault<LablePrice>(m => m.Id == num);
-                    if (price != null)
+                    LablePrice lable = lables.FirstOrDefault(m => m.Id == id);
+                    if (lable != null)
                     {
-                        list2.Add(price);
+                        lablesInOrder.Add(lable);
                     }
                 }
                 model.IsSuccess = true;
-                model.Entity = list2;
+                model.Entity = lablesInOrder;
                 return model;
             }
             catch (Exception exception)
@@ -126,10 +126,10 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                LablePrice price2 = context.LablePrices.FirstOrDefault<LablePrice>(m => (m.Id == lableId));
-                if (price2 != null)
+                LablePrice lable = context.LablePrices.FirstOrDefault(m => m.Id == lableId);
+                if (lable != null)
                 {
-                    price2.PriceChanges = price;
+                    lable.PriceChanges = price;
                     context.SubmitChanges();
                     model.IsSuccess = true;
                     model.Message = "OK";
@@ -155,10 +155,10 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                LablePrice price = context.LablePrices.FirstOrDefault<LablePrice>(m => (m.Id == lableId));
-                if (price != null)
+                LablePrice lable = context.LablePrices.FirstOrDefault(m => m.Id == lableId);
+                if (lable != null)
                 {
-                    price.StatusLable = statusId;
+                    lable.StatusLable = statusId;
                     context.SubmitChanges();
                     model.IsSuccess = true;
                     model.Message = "";
@@ -182,7 +182,7 @@ namespace ApplicationLayer
             {
                 using (DbDataContext context = Base.CreateNewDX())
                 {
-                    context.LablePrices.ToList<LablePrice>().ForEach(m =>
+                    context.LablePrices.ToList().ForEach(m =>
                     {
                         m.StatusLable = statusLable;
                     });

@@ -13,7 +13,7 @@ namespace ApplicationLayer
         {
             try
             {
-                return (Base.CreateNewDX().Notifications.Count<Notification>(c => !c.IsRead) > 0);
+                return Base.CreateNewDX().Notifications.Count(c => !c.IsRead) > 0;
             }
             catch (Exception)
             {
@@ -29,7 +29,7 @@ namespace ApplicationLayer
                 List<NotificationViewModel> list = new List<NotificationViewModel>();
                 foreach (Notification notification in (from c in context.Notifications
                     where c.IsRead == isRead
-                    select c).ToList<Notification>())
+                    select c).ToList())
                 {
                     list.Add(new NotificationViewModel { Id = notification.Id, Title = notification.Title, Message = notification.Message, IsRead = notification.IsRead, PersianDateTime = ConvertCalendar.MiladiToShamsi(notification.DateTimeCreate) });
                 }

@@ -16,10 +16,10 @@ namespace ApplicationLayer
             {
                 DbDataContext context = Base.CreateNewDX();
                 DateTime date = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-                StateSite_OP _op = context.StateSite_OPs.FirstOrDefault<StateSite_OP>(f => (f.Date == date));
-                if (_op != null)
+                StateSite_OP stateSite = context.StateSite_OPs.FirstOrDefault(f => f.Date == date);
+                if (stateSite != null)
                 {
-                    _op.Count += 1;
+                    stateSite.Count += 1;
                 }
                 else
                 {
@@ -36,73 +36,73 @@ namespace ApplicationLayer
 
         public ResponceModel Insert_User(User_OP model)
         {
-            ResponceModel model2 = new ResponceModel();
+            ResponceModel result = new ResponceModel();
             try
             {
                 DbDataContext context = Base.CreateNewDX();
                 model.UserName = model.UserName.ToLower();
-                if (context.User_OPs.FirstOrDefault<User_OP>(m => (m.UserName == model.UserName)) != null)
+                if (context.User_OPs.FirstOrDefault(m => m.UserName == model.UserName) != null)
                 {
-                    model2.IsSuccess = false;
-                    model2.Message = ErrorMessageResource.UserNameIsDuplicated;
-                    return model2;
+                    result.IsSuccess = false;
+                    result.Message = ErrorMessageResource.UserNameIsDuplicated;
+                    return result;
                 }
                 context.User_OPs.InsertOnSubmit(model);
                 context.SubmitChanges();
-                model2.IsSuccess = true;
-                model2.Message = string.Format(ErrorMessageResource.Inserted_stringformat, "کاربر");
-                return model2;
+                result.IsSuccess = true;
+                result.Message = string.Format(ErrorMessageResource.Inserted_stringformat, "کاربر");
+                return result;
             }
             catch (Exception exception)
             {
-                model2.IsSuccess = false;
-                model2.Message = exception.Message;
-                return model2;
+                result.IsSuccess = false;
+                result.Message = exception.Message;
+                return result;
             }
         }
 
         public ResponceModel Update_User(User_OP model)
         {
-            ResponceModel model2 = new ResponceModel();
+            ResponceModel result = new ResponceModel();
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                User_OP _op = context.User_OPs.FirstOrDefault<User_OP>(m => (m.Id == model.Id));
-                if (_op != null)
+                User_OP user = context.User_OPs.FirstOrDefault(m => m.Id == model.Id);
+                if (user != null)
                 {
                     model.UserName = model.UserName.ToLower();
-                    if (context.User_OPs.FirstOrDefault<User_OP>(m => ((m.UserName == model.UserName) && (m.Id != model.Id))) != null)
+                    if (context.User_OPs.FirstOrDefault(m => m.UserName == model.UserName && m.Id != model.Id) != null)
                     {
-                        model2.IsSuccess = false;
-                        model2.Message = ErrorMessageResource.UserNameIsDuplicated;
-                        return model2;
+                        result.IsSuccess = false;
+                        result.Message = ErrorMessageResource.UserNameIsDuplicated;
+                        return result;
                     }
-                    _op.UserName = model.UserName;
-                    _op.Password = model.Password;
-                    _op.FName = model.FName;
-                    _op.LName = model.LName;
-                    _op.Phone = model.Phone;
-                    _op.OfficeNember = model.OfficeNember;
-                    _op.OfficeAddress = model.OfficeAddress;
-                    _op.Description = model.Description;
-                    _op.ValidUntilDate = model.ValidUntilDate;
-                    _op.Validated = model.Validated;
+                    user.UserName = model.UserName;
+                    user.Password = model.Password;
+                    user.FName = model.FName;
+                    user.LName = model.LName;
+                    user.Phone = model.Phone;
+                    user.OfficeNember = model.OfficeNember;
+                    user.OfficeAddress = model.OfficeAddress;
+                    user.Description = model.Description;
+                    user.ValidUntilDate = model.ValidUntilDate;
+                    user.Validated = model.Validated;
                     context.SubmitChanges();
-                    model2.IsSuccess = true;
-                    model2.Message = string.Format(ErrorMessageResource.Edited_stringformat, "کاربر");
+                    result.IsSuccess = true;
+                    result.Message = string.Format(ErrorMessageResource.Edited_stringformat, "کاربر");
                 }
                 else
                 {
-                    model2.IsSuccess = false;
-                    model2.Message = ErrorMessageResource.NotFoundRecord;
+                    result.IsSuccess = false;
+                    result.Message = ErrorMessageResource.NotFoundRecord;
                 }
-                return model2;
+                return result;
             }
             catch (Exception)
             {
-                model2.IsSuccess = false;
-                model2.Message = ErrorMessageResource.Catch;
-                return model2;
+                result.IsSuccess = false;
+                result.Message = ErrorMessageResource.Catch;
+                return result;
             }
         }
 
@@ -112,7 +112,7 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                User_OP entity = context.User_OPs.FirstOrDefault<User_OP>(m => (m.Id == id));
+                User_OP entity = context.User_OPs.FirstOrDefault(m => m.Id == id);
                 if (entity == null)
                 {
                     model.IsSuccess = false;
@@ -138,14 +138,14 @@ namespace ApplicationLayer
             ResponceEntityModel<User_OP> model = new ResponceEntityModel<User_OP>();
             try
             {
-                User_OP _op2 = Base.CreateNewDX().User_OPs.FirstOrDefault<User_OP>(m => (m.Id == id));
-                if (_op2 == null)
+                User_OP user = Base.CreateNewDX().User_OPs.FirstOrDefault(m => m.Id == id);
+                if (user == null)
                 {
                     model.IsSuccess = false;
                     model.Message = ErrorMessageResource.NotFoundRecord;
                     return model;
                 }
-                model.Entity = _op2;
+                model.Entity = user;
                 model.IsSuccess = true;
                 model.Message = "";
                 return model;
@@ -163,14 +163,14 @@ namespace ApplicationLayer
             ResponceEntityModel<User_OP> model = new ResponceEntityModel<User_OP>();
             try
             {
-                User_OP _op2 = Base.CreateNewDX().User_OPs.FirstOrDefault<User_OP>(m => (m.UserName == userName));
-                if (_op2 == null)
+                User_OP user = Base.CreateNewDX().User_OPs.FirstOrDefault(m => m.UserName == userName);
+                if (user == null)
                 {
                     model.IsSuccess = false;
                     model.Message = ErrorMessageResource.NotFoundRecord;
                     return model;
                 }
-                model.Entity = _op2;
+                model.Entity = user;
                 model.IsSuccess = true;
                 model.Message = "";
                 return model;
@@ -188,7 +188,7 @@ namespace ApplicationLayer
             ResponceEntityModel<List<User_OP>> model = new ResponceEntityModel<List<User_OP>>();
             try
             {
-                List<User_OP> list = Base.CreateNewDX().User_OPs.ToList<User_OP>();
+                List<User_OP> list = Base.CreateNewDX().User_OPs.ToList();
                 model.Entity = list;
                 model.IsSuccess = true;
                 model.Message = "";
@@ -208,36 +208,36 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                User_OP _op = context.User_OPs.FirstOrDefault<User_OP>(m => ((m.UserName == userName) && (m.Password == Password)));
-                if (_op == null)
+                User_OP user = context.User_OPs.FirstOrDefault(m => m.UserName == userName && m.Password == Password);
+                if (user == null)
                 {
                     model.IsSuccess = false;
                     model.Message = ErrorMessageResource.Username_or_password_is_wrong;
                     return model;
                 }
-                if (_op.IsLogin)
+                if (user.IsLogin)
                 {
                     model.IsSuccess = false;
                     model.Message = "شخص دیگری با این نام کاربری وارد شده است.";
                     return model;
                 }
-                if (!_op.Validated)
+                if (!user.Validated)
                 {
                     model.IsSuccess = false;
                     model.Message = "ثبت نام شما هنوز توسط مدیریت تایید نشده است.";
                     return model;
                 }
-                if (DateTime.Now.Date > _op.ValidUntilDate.Date)
+                if (DateTime.Now.Date > user.ValidUntilDate.Date)
                 {
                     model.IsSuccess = false;
                     model.Message = "اعتبار اکانت شما به پایان رسیده است.";
                     return model;
                 }
-                string str = Guid.NewGuid().ToString();
-                _op.Token = str;
+                string token = Guid.NewGuid().ToString();
+                user.Token = token;
                 context.SubmitChanges();
                 model.IsSuccess = true;
-                model.Message = str;
+                model.Message = token;
                 return model;
             }
             catch (Exception)
@@ -254,10 +254,10 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                User_OP _op = context.User_OPs.FirstOrDefault<User_OP>(m => (m.UserName == userName));
-                if (_op != null)
+                User_OP user = context.User_OPs.FirstOrDefault(m => m.UserName == userName);
+                if (user != null)
                 {
-                    _op.IsLogin = isLogin;
+                    user.IsLogin = isLogin;
                     context.SubmitChanges();
                     model.IsSuccess = true;
                     model.Message = "";
@@ -281,9 +281,9 @@ namespace ApplicationLayer
             try
             {
                 DbDataContext context = Base.CreateNewDX();
-                foreach (User_OP _op in context.User_OPs.Where<User_OP>(m => m.IsLogin).ToList<User_OP>())
+                foreach (User_OP user in context.User_OPs.Where(m => m.IsLogin).ToList())
                 {
-                    _op.IsLogin = false;
+                    user.IsLogin = false;
                 }
                 context.SubmitChanges();
                 model.IsSuccess = true;
