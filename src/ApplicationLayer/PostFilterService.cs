@@ -194,20 +194,20 @@ namespace ApplicationLayer
         DbDataContext dt = Base.CreateNewDX();
         var postFilters = dt.PostFilters.Where(m => m.UserNameChannel == userNameChannel);
         var filterViewModels = new List<PostFilterViewModel>();
-        foreach (var _ in postFilters)
+        foreach (var postFilter in postFilters)
         {
           filterViewModels.Add(new PostFilterViewModel()
           {
-            Id = _.Id,
-            Name = _.Name,
-            TextChannel = _.TextChannel,
-            UserNameChannel = _.UserNameChannel,
-            IndexLines_LableId = JsonConvert.DeserializeObject<List<IndexLine_LableId>>(_.IndexLines_LableId),
-            FilterTexts = JsonConvert.DeserializeObject<List<string>>(_.FilterTexts),
-            RemoveTexts = JsonConvert.DeserializeObject<List<string>>(_.RemoveTexts),
-            DateTimeCreate = _.DateTimeCreate,
-            PerDateTimeCreate = _.DateTimeCreate.MiladiToShamsi(),
-            IsActive = _.IsActive,
+            Id = postFilter.Id,
+            Name = postFilter.Name,
+            TextChannel = postFilter.TextChannel,
+            UserNameChannel = postFilter.UserNameChannel,
+            IndexLines_LableId = JsonConvert.DeserializeObject<List<IndexLine_LableId>>(postFilter.IndexLines_LableId),
+            FilterTexts = JsonConvert.DeserializeObject<List<string>>(postFilter.FilterTexts),
+            RemoveTexts = JsonConvert.DeserializeObject<List<string>>(postFilter.RemoveTexts),
+            DateTimeCreate = postFilter.DateTimeCreate,
+            PerDateTimeCreate = postFilter.DateTimeCreate.MiladiToShamsi(),
+            IsActive = postFilter.IsActive,
           });
         }
         result.IsSuccess = true;
@@ -316,7 +316,7 @@ namespace ApplicationLayer
         var postFilter = dt.PostFilters.FirstOrDefault(m => m.UserNameChannel == userNameChannel);
         if (postFilter != null)
         {
-          List<KeyValue<int, string>> xResult = new List<KeyValue<int, string>>();
+          List<KeyValue<int, string>> prices = new List<KeyValue<int, string>>();
 
           List<string> filterTexts = JsonConvert.DeserializeObject<List<string>>(postFilter.FilterTexts);
 
@@ -358,7 +358,7 @@ namespace ApplicationLayer
                 newLine = newLine.Trim();
                 newLine = newLine + indexLine.Plus ?? "";
 
-                xResult.Add(new KeyValue<int, string>()
+                prices.Add(new KeyValue<int, string>()
                 {
                   Key = indexLine.LableId,
                   Value = newLine
@@ -370,7 +370,7 @@ namespace ApplicationLayer
 
             result.IsSuccess = true;
             result.Message = "";
-            result.Entity = xResult;
+            result.Entity = prices;
             return result;
           }
 
@@ -405,7 +405,7 @@ namespace ApplicationLayer
         var postFilter = dt.PostFilters.FirstOrDefault(m => m.Id == postFilterId);
         if (postFilter != null)
         {
-          List<KeyValue<int, string>> xResult = new List<KeyValue<int, string>>();
+          List<KeyValue<int, string>> prices = new List<KeyValue<int, string>>();
 
           List<string> filterTexts = JsonConvert.DeserializeObject<List<string>>(postFilter.FilterTexts);
 
@@ -447,7 +447,7 @@ namespace ApplicationLayer
                 newLine = newLine.Trim();
                 newLine = newLine + indexLine.Plus ?? "";
 
-                xResult.Add(new KeyValue<int, string>()
+                prices.Add(new KeyValue<int, string>()
                 {
                   Key = indexLine.LableId,
                   Value = newLine
@@ -459,7 +459,7 @@ namespace ApplicationLayer
 
             result.IsSuccess = true;
             result.Message = "";
-            result.Entity = xResult;
+            result.Entity = prices;
             return result;
           }
 

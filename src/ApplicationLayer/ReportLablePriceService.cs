@@ -74,7 +74,7 @@ namespace ApplicationLayer
         public ResponceModel SetReportLablePrice(int lableId, int? priceSourceId)
         {
             var responce = new ResponceModel();
-            ReportLablePrice Lp = new ReportLablePrice();
+            ReportLablePrice reportLablePrice = new ReportLablePrice();
 
             try
             {
@@ -97,7 +97,7 @@ namespace ApplicationLayer
                         if (lastGoldPrice.Count() == 1)
                         {
                             splitDateTime = string.Format("{0, 0:D2}:{1, 0:D2}:{2, 0:D2}", lastGoldPrice[0].DateTimeCreate.Hour, lastGoldPrice[0].DateTimeCreate.Minute, lastGoldPrice[0].DateTimeCreate.Second);
-                            Lp = new ReportLablePrice
+                            reportLablePrice = new ReportLablePrice
                             {
                                 LableId = lable.Id,
                                 LableEnName = lable.EnName.Trim(),
@@ -118,7 +118,7 @@ namespace ApplicationLayer
                         }
                         else if (lastGoldPrice.Count() == 0)
                         {
-                            Lp = new ReportLablePrice
+                            reportLablePrice = new ReportLablePrice
                             {
                                 LableId = lable.Id,
                                 LableEnName = lable.EnName.Trim(),
@@ -139,38 +139,38 @@ namespace ApplicationLayer
                         }
                         else
                         {
-                            double salePriceNew = 0, salePriceOld = 0, salePriceMax = 0, salePriceMin = 0, buyPriceNew = 0, salePriceData = 0;
+                            double newPrice = 0, prePrice = 0, maxPrice = 0, minPrice = 0, buyPrice = 0, salePrice = 0;
                             var newPriceDate = lastGoldPrice[0].DateTimeCreate;
 
-                            salePriceMax = db.PriceGolds.Where(m => m.LableId == lable.Id && m.PriceSourceId == priceSourceId && m.DateTimeCreate >= newPriceDate.Date && m.DateTimeCreate < newPriceDate.Date.AddDays(1)).Max(mbox => mbox.PriceNum) ?? 0;
-                            salePriceMin = db.PriceGolds.Where(m => m.LableId == lable.Id && m.PriceSourceId == priceSourceId && m.DateTimeCreate >= newPriceDate.Date && m.DateTimeCreate < newPriceDate.Date.AddDays(1)).Min(mbox => mbox.PriceNum) ?? 0;
-                            salePriceNew = lastGoldPrice[0].PriceNum ?? 0;
-                            buyPriceNew = lastGoldPrice[0].BuyPriceNum ?? 0;
-                            salePriceOld = lastGoldPrice[1].PriceNum ?? 0;
-                            salePriceData = lastGoldPrice[0].SalePriceNum ?? 0;
-                            var DirectionPrice = PriceHelper.DirectionPrice(salePriceNew, salePriceOld);
+                            maxPrice = db.PriceGolds.Where(m => m.LableId == lable.Id && m.PriceSourceId == priceSourceId && m.DateTimeCreate >= newPriceDate.Date && m.DateTimeCreate < newPriceDate.Date.AddDays(1)).Max(m => m.PriceNum) ?? 0;
+                            minPrice = db.PriceGolds.Where(m => m.LableId == lable.Id && m.PriceSourceId == priceSourceId && m.DateTimeCreate >= newPriceDate.Date && m.DateTimeCreate < newPriceDate.Date.AddDays(1)).Min(m => m.PriceNum) ?? 0;
+                            newPrice = lastGoldPrice[0].PriceNum ?? 0;
+                            buyPrice = lastGoldPrice[0].BuyPriceNum ?? 0;
+                            prePrice = lastGoldPrice[1].PriceNum ?? 0;
+                            salePrice = lastGoldPrice[0].SalePriceNum ?? 0;
+                            var directionPrice = PriceHelper.DirectionPrice(newPrice, prePrice);
                             splitDateTime = string.Format("{0, 0:D2}:{1, 0:D2}:{2, 0:D2}", lastGoldPrice[0].DateTimeCreate.Hour, lastGoldPrice[0].DateTimeCreate.Minute, lastGoldPrice[0].DateTimeCreate.Second);
-                            Lp = new ReportLablePrice
+                            reportLablePrice = new ReportLablePrice
                             {
                                 LableId = lable.Id,
                                 LableEnName = lable.EnName.Trim(),
                                 LableFaName = lable.FaName.Trim(),
-                                NewPrice = salePriceNew,
-                                PrePrice = salePriceOld,
-                                MaxPrice = salePriceMax,
-                                MinPrice = salePriceMin,
-                                SalePrice = salePriceData,
-                                DirectionPrice = DirectionPrice,
-                                Diff = CalcPrice.DiffPrice(salePriceNew, salePriceOld).ToString(),
-                                Diff_percent = CalcPrice.PercentPrice(salePriceNew, salePriceOld).ToString("0.##"),
+                                NewPrice = newPrice,
+                                PrePrice = prePrice,
+                                MaxPrice = maxPrice,
+                                MinPrice = minPrice,
+                                SalePrice = salePrice,
+                                DirectionPrice = directionPrice,
+                                Diff = CalcPrice.DiffPrice(newPrice, prePrice).ToString(),
+                                Diff_percent = CalcPrice.PercentPrice(newPrice, prePrice).ToString("0.##"),
                                 PerDateCreateNewPrice = string.Format("{0} {1}", ConvertCalendar.MiladiToShamsi(lastGoldPrice[0].DateTimeCreate), splitDateTime),
                                 DateTimeCreateNewPrice = lastGoldPrice[0].DateTimeCreate,
-                                BuyPrice = buyPriceNew,
+                                BuyPrice = buyPrice,
                                 PriceSourceId = priceSourceId
                             };
                         }
 
-                        var responceInserted = InsertOrUpdateReportLablePrice(Lp);
+                        var responceInserted = InsertOrUpdateReportLablePrice(reportLablePrice);
 
                         responce = responceInserted.IsSuccess ? new ResponceModel { IsSuccess = true, Message = "ReportLablePrice Table Updated." } : responceInserted;
                     }
@@ -182,9 +182,9 @@ namespace ApplicationLayer
 
                 return responce;
             }
-            catch (Exception E)
+            catch (Exception e)
             {
-                responce = new ResponceModel { IsSuccess = false, Message = E.Message };
+                responce = new ResponceModel { IsSuccess = false, Message = e.Message };
                 return responce;
             }
         }
@@ -341,7 +341,7 @@ namespace ApplicationLayer
         public ResponceEntityModel<ReportChannelPriceViewModel> GetReportChannelPrice(DateTime dateTime, int lableId)
         {
             var responce = new ResponceEntityModel<ReportChannelPriceViewModel>();
-            var ChannelReport = new ReportChannelPriceViewModel();
+            var channelReport = new ReportChannelPriceViewModel();
             try
             {
                 var persianDate = ConvertCalendar.MiladiToShamsi(dateTime);
@@ -356,7 +356,7 @@ namespace ApplicationLayer
                     switch (countPriceGold)
                     {
                         case 0:
-                            ChannelReport = new ReportChannelPriceViewModel
+                            channelReport = new ReportChannelPriceViewModel
                             {
                                 F_Slug = lable.FaName.Trim(),
                                 PersianDate = persianDate,
@@ -371,7 +371,7 @@ namespace ApplicationLayer
                             var row = db.PriceGolds.FirstOrDefault(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime);
                             if (row != null)
                             {
-                                ChannelReport = new ReportChannelPriceViewModel
+                                channelReport = new ReportChannelPriceViewModel
                                 {
                                     F_Slug = lable.FaName.Trim(),
                                     PersianDate = persianDate,
@@ -384,7 +384,7 @@ namespace ApplicationLayer
                             else
                             {
 
-                                ChannelReport = new ReportChannelPriceViewModel
+                                channelReport = new ReportChannelPriceViewModel
                                 {
                                     F_Slug = lable.FaName.Trim(),
                                     PersianDate = persianDate,
@@ -405,7 +405,7 @@ namespace ApplicationLayer
                                     .First()
                                     .PriceNum;
 
-                            var LastPrice =
+                            var lastPrice =
                                 db.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime)
                                     .OrderByDescending(m => m.DateTimeCreate)
                                     .First()
@@ -413,18 +413,18 @@ namespace ApplicationLayer
 
                             var maxPrice =
                                 db.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime)
-                                    .Max(mbox => mbox.PriceNum) ?? 0;
+                                    .Max(m => m.PriceNum) ?? 0;
 
                             var minitPrice =
                                 db.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == dateTime)
-                                    .Min(mbox => mbox.PriceNum) ?? 0;
+                                    .Min(m => m.PriceNum) ?? 0;
 
-                            ChannelReport = new ReportChannelPriceViewModel
+                            channelReport = new ReportChannelPriceViewModel
                             {
                                 F_Slug = lable.FaName.Trim(),
                                 PersianDate = persianDate,
                                 FirstPrice = firstPrice.ToString(),
-                                LastPrice = LastPrice.ToString(),
+                                LastPrice = lastPrice.ToString(),
                                 MinitPrice = minitPrice.ToString(),
                                 MaxPrice = maxPrice.ToString()
                             };
@@ -433,7 +433,7 @@ namespace ApplicationLayer
 
                     responce.IsSuccess = true;
                     responce.Message = "";
-                    responce.Entity = ChannelReport;
+                    responce.Entity = channelReport;
 
                 }
                 else

@@ -61,20 +61,20 @@ namespace ApplicationLayer
                 priceSale = double.Parse(price.Trim(), CultureInfo.InvariantCulture.NumberFormat);
                 priceBuy = double.Parse(price.Trim(), CultureInfo.InvariantCulture.NumberFormat);
 
-                LablePrice LablePrice = dx.LablePrices.FirstOrDefault(m => m.Id == lableId);
+                LablePrice lable = dx.LablePrices.FirstOrDefault(m => m.Id == lableId);
 
                 if (CheckStr.IsInt(price.Trim()) & isDefaultSourcePrice)
                 {
                     var priceInt = int.Parse(price);
-                    if (LablePrice.PriceChanges != 0)
+                    if (lable.PriceChanges != 0)
                     {
-                        priceInt = priceInt + LablePrice.PriceChanges;
-                        resModel.Message = LablePrice.EnName + priceInt;
+                        priceInt = priceInt + lable.PriceChanges;
+                        resModel.Message = lable.EnName + priceInt;
                         priceSale = priceInt;
                     }
-                    if (LablePrice.PriceChangesBuy != 0)
+                    if (lable.PriceChangesBuy != 0)
                     {
-                        priceBuy = priceInt + LablePrice.PriceChangesBuy;
+                        priceBuy = priceInt + lable.PriceChangesBuy;
                     }
                 }
 
@@ -111,9 +111,9 @@ namespace ApplicationLayer
                             }
                             break;
                         default:
-                            if (isDefaultSourcePrice && LablePrice.PriceFluctuation!= 0)
+                            if (isDefaultSourcePrice && lable.PriceFluctuation!= 0)
                             {
-                                if (diffResult >= LablePrice.PriceFluctuation)
+                                if (diffResult >= lable.PriceFluctuation)
                                 {
                                     resModel.IsSuccess = false;
                                     resModel.Message = "اختلاف قیمت زیاد میباشد.";
@@ -144,7 +144,7 @@ namespace ApplicationLayer
                 try
                 {
                     var repServ = new ReportLablePriceService();
-                    repServ.SetReportLablePrice(LablePrice.Id, priceSourceId);
+                    repServ.SetReportLablePrice(lable.Id, priceSourceId);
                 }
                 catch (Exception)
                 {
@@ -155,7 +155,7 @@ namespace ApplicationLayer
                 try
                 {
                     var lableServ = new LablePriceService();
-                    await lableServ.SetStatus(LablePrice.Id, 1);
+                    await lableServ.SetStatus(lable.Id, 1);
                 }
                 catch (Exception)
                 {
@@ -189,19 +189,19 @@ namespace ApplicationLayer
                     double priceBuy = priceNum;
                     double priceSale = priceNum;
 
-                    LablePrice LablePrice = dx.LablePrices.FirstOrDefault(m => m.Id == item.Key);
-                    if (LablePrice != null)
+                    LablePrice lable = dx.LablePrices.FirstOrDefault(m => m.Id == item.Key);
+                    if (lable != null)
                     {
 
                         var changedPrice = priceNum;
-                        if (LablePrice.PriceChanges != 0)
+                        if (lable.PriceChanges != 0)
                         {
-                            changedPrice = changedPrice + LablePrice.PriceChanges;
+                            changedPrice = changedPrice + lable.PriceChanges;
                             priceSale = changedPrice;
                         }
-                        if (LablePrice.PriceChangesBuy != 0)
+                        if (lable.PriceChangesBuy != 0)
                         {
-                            priceBuy = changedPrice + LablePrice.PriceChangesBuy;
+                            priceBuy = changedPrice + lable.PriceChangesBuy;
                         }
 
                         priceGoldList.Add(new PriceGold
@@ -274,8 +274,8 @@ namespace ApplicationLayer
 
                             DateTime newPriceDate = priceGolds[0].DateTimeCreate;
 
-                            maxPrice = dx.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == newPriceDate.Date).Max(mbox => mbox.PriceNum) ?? 0;
-                            minPrice = dx.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == newPriceDate.Date).Min(mbox => mbox.PriceNum) ?? 0;
+                            maxPrice = dx.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == newPriceDate.Date).Max(m => m.PriceNum) ?? 0;
+                            minPrice = dx.PriceGolds.Where(m => m.LableId == lable.Id && m.DateTimeCreate.Date == newPriceDate.Date).Min(m => m.PriceNum) ?? 0;
 
                             lastPrice = priceGolds[0].PriceNum ?? 0;
                             prePrice = priceGolds[1].PriceNum ?? 0;
@@ -547,10 +547,10 @@ namespace ApplicationLayer
                 string label = "";
                 bool find = false;
 
-                var itemW = lablesForSend.FirstOrDefault(m => m.Key == lableId).Value;
-                if (itemW != null)
+                var slug = lablesForSend.FirstOrDefault(m => m.Key == lableId).Value;
+                if (slug != null)
                 {
-                    label = itemW;
+                    label = slug;
                     find = true;
                 }
 
@@ -627,10 +627,10 @@ namespace ApplicationLayer
                 string label = "";
                 bool find = false;
 
-                var itemW = lablesForSend.FirstOrDefault(m => m.Key == lableId).Value;
-                if (itemW != null)
+                var slug = lablesForSend.FirstOrDefault(m => m.Key == lableId).Value;
+                if (slug != null)
                 {
-                    label = itemW;
+                    label = slug;
                     find = true;
                 }
 
@@ -766,9 +766,9 @@ namespace ApplicationLayer
                 string label = "";
                 bool find = false;
 
-                if (lablesForSend.TryGetValue(lableId, out string valueW))
+                if (lablesForSend.TryGetValue(lableId, out string slug))
                 {
-                    label = valueW;
+                    label = slug;
                     find = true;
                 }
 
@@ -869,9 +869,9 @@ namespace ApplicationLayer
                 string label = "";
                 bool find = false;
 
-                if (lablesForSend.TryGetValue(lableId, out string valueW))
+                if (lablesForSend.TryGetValue(lableId, out string slug))
                 {
-                    label = valueW;
+                    label = slug;
                     find = true;
                 }
 
