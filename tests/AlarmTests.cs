@@ -9,7 +9,12 @@ namespace Tests
     public class AlarmTests : DatabaseTest
     {
         private readonly AlarmService alarms = new AlarmService();
-        private readonly int today = Base.CreateNewDX().DayOfWeeks.Single(m => m.EnName == DateTime.Now.DayOfWeek.ToString()).Id;
+        private readonly int today;
+
+        public AlarmTests()
+        {
+            today = Base.CreateNewDX().DayOfWeeks.Single(m => m.EnName == DateTime.Now.DayOfWeek.ToString()).Id;
+        }
 
         private ChannelPost AddPost(int type = 1, params int[] lableIds)
         {
